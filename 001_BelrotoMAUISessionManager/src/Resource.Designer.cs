@@ -1,0 +1,6 @@
+namespace Belroto.MAUI.SessionManager
+{
+    public class Resource : _Microsoft.Android.Resource.Designer.Resource
+    {
+    }
+}

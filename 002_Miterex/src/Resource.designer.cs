@@ -1,0 +1,6 @@
+namespace Miterex {
+    
+    public partial class Resource : global::_Microsoft.Android.Resource.Designer.ResourceConstant
+    {
+    }
+}

@@ -1,0 +1,70 @@
+using CommunityToolkit.Maui.Views;
+using Miterex.ViewModels;
+
+namespace Miterex.Views;
+
+public partial class MainPage : ContentPage
+{
+    private readonly HomeViewModel _vm;
+    private bool _isInitialize;
+    public MainPage(HomeViewModel viewModel)
+    {
+        InitializeComponent();
+        BindingContext = _vm = viewModel;
+    }
+
+    protected override async void OnAppearing()
+    {
+        base.OnAppearing();
+        // Runs on every appearance, so all three panels are reset first in case the active account
+        // changed; a type other than 1, 3 or 4 leaves all hidden.
+        GridCarregador.IsVisible = false;
+        GridContaCorrente.IsVisible = false;
+        ButtonCarregamentoCarregadores.IsVisible = false;
+        // A missing key falls back to account type 1.
+        int tipoConta = int.Parse(await SecureStorage.Default.GetAsync("conta_activa") ?? "1");
+        if (tipoConta == 3)   
+            GridCarregador.IsVisible = true;
+        else if (tipoConta == 1)
+            GridContaCorrente.IsVisible = true;
+        else if (tipoConta == 4)
+            ButtonCarregamentoCarregadores.IsVisible = true;
+
+        // Panels update on every visit, but data loads only on the first.
+        if (_isInitialize) return;
+        _isInitialize = true;
+        await _vm.InitializeAsync();
+        // Hidden until the first load finishes.
+        MoreTransactionButton.IsVisible = true;
+    }
+    private async void ButtonTransaferencia_Clicked(object sender, EventArgs e)
+    {
+        var bottomSheet = new TranferirMoneyBottomSheet
+        {
+          
+            HasHandle = true 
+        };
+
+        await bottomSheet.ShowAsync(true);
+    }
+
+    private async void ButtonPagamento_Clicked(object sender, EventArgs e)
+    {
+        await Shell.Current.GoToAsync(nameof(MultiChoiceImageButton));
+    }
+
+    private async void ButtonCarregamento_Clicked(object sender, EventArgs e)
+    {
+        var bottomSheet = new CarregarClienteBottomSheet
+        {
+            HasHandle = true 
+        };
+
+        await bottomSheet.ShowAsync(true);
+    }
+
+    private async void ButtonReembolso_Clicked(object sender, EventArgs e)
+    {
+        await Shell.Current.GoToAsync($"{nameof(ReadQrCode)}?tipo={7}&pagina=ReembolsoPage");
+    }
+}
