@@ -5,6 +5,7 @@ using System.Net.NetworkInformation;
 using System.Text.Json;
 using Miterex.Shared;
 using Miterex.Shared.Dtos;
+using TotpDtos = Miterex.Shared.TotpDtos;
 
 
 namespace Miterex.Services;
@@ -55,7 +56,7 @@ public class AuthService : IAuthService
         {
 
             // Any platform other than iOS is reported as Android.
-            int tipoOs = DeviceInfo.Platform == DevicePlatform.iOS ? (int)OsType.IOS : (int)OsType.ANDROID;
+            int tipoOs = DeviceInfo.Platform == DevicePlatform.iOS ? (int)TipoDevice.iOS : (int)TipoDevice.Android;
 
             // ipAddress is null when no interface that is up has an IPv4 address.
             var requestInformation = new
@@ -221,7 +222,7 @@ public class AuthService : IAuthService
     {
         // Stored as the enum's number. Other services read conta_activa back with int.Parse and a
         // fallback of "1".
-        int contaActiva = (int)TipoConta.ContaPrincipal;
+        int contaActiva = (int)TipoConta.Principal;
 
         await SecureStorage.SetAsync("hash_id_key", resposta.Hash);
         await SecureStorage.SetAsync("access_token", resposta.AccessToken);

@@ -78,8 +78,8 @@ namespace Miterex.Services
                     Descricao = descricao,
                     QrCode = qrCode,
                     Montante = montante,
-                    TipoTransaction = (int)Shared.TipoTransaction.TransferênciaEntreCarteiras,
-                    MetodoUsado = (int)Shared.MetodoUsado.Carteira,
+                    TipoTransaction = (int)Shared.TransactionType.Transferencia,
+                    MetodoUsado = (int)Shared.MetodoUsado.Miterex,
                 };
 
                 var response = await _httpClient.PostAsJsonAsync(url, payload);

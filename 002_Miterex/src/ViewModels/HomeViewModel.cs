@@ -5,7 +5,6 @@ using Miterex.Services;
 using Miterex.Shared.Dtos;
 using Miterex.Views;
 using Miterex.Views.Componentes;
-using QRCodeScannerPage = Miterex.Views.QRCodeScannerPage;
 
 namespace Miterex.ViewModels;
 

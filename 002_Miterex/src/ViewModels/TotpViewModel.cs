@@ -2,8 +2,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Belroto.MAUI.SessionManager;
 using System.Text.Json;
-using Miterex.Client.CommonMethods;
-using Miterex.Client.Models;
 using Miterex.Services;
 using Miterex.Shared;
 using Miterex.Shared.Dtos;

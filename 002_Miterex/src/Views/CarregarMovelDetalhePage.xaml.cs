@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Extensions;
 using Miterex.ViewModels;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.ApplicationModel.DataTransfer;

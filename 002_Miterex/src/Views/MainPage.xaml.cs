@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Views;
 using Miterex.ViewModels;
 
 namespace Miterex.Views;

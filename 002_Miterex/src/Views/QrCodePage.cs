@@ -1,4 +1,6 @@
+#if ANDROID
 using Android.Content.PM;
+#endif
 using Microsoft.Maui.ApplicationModel;
 using QRCoder;
 using System.Text.Json;
@@ -27,9 +29,11 @@ public partial class QrCodePage : ContentPage
     {
 
         base.OnAppearing();
+#if ANDROID
         var activity = Microsoft.Maui.ApplicationModel.Platform.CurrentActivity;
         if (activity != null)
             activity.RequestedOrientation = ScreenOrientation.Portrait;
+#endif
         string emailutilizador = await SecureStorage.Default.GetAsync("endereco_email") ?? string.Empty;
         string jsonger = await SecureStorage.Default.GetAsync("numero_conta_miterex") ?? string.Empty;
         string stringfoto = await SecureStorage.Default.GetAsync("user_photo")??string.Empty;
@@ -47,10 +51,12 @@ public partial class QrCodePage : ContentPage
     {
         base.OnDisappearing();
 
+#if ANDROID
         var activity = Microsoft.Maui.ApplicationModel.Platform.CurrentActivity;
         // Undo the portrait lock so other pages follow the device again.
         if (activity != null)
             activity.RequestedOrientation = ScreenOrientation.Unspecified;
+#endif
 
     }
 }

@@ -1,7 +1,3 @@
-using Miterex.Interface;
-using Miterex.Shared.Helpers;
-using CommunityToolkit.Maui.Views;
-
 using ZXing.Net.Maui;
 using ZXing.Net.Maui.Controls;
 
@@ -65,16 +61,20 @@ public partial class ReadQrCode : ContentPage
     {
         base.OnAppearing();
         // Upright only while this page is open; OnDisappearing sets it back to Unspecified.
+#if ANDROID
         var activity = Platform.CurrentActivity;
         if (activity != null)
             activity.RequestedOrientation = Android.Content.PM.ScreenOrientation.Portrait;
+#endif
     }
 
     protected override void OnDisappearing()
     {
         base.OnDisappearing();
+#if ANDROID
         var activity = Platform.CurrentActivity;
         if (activity == null) return;
         activity.RequestedOrientation = Android.Content.PM.ScreenOrientation.Unspecified;
+#endif
     }
 }

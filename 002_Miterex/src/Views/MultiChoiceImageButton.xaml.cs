@@ -1,0 +1,12 @@
+using Miterex.ViewModels;
+
+namespace Miterex.Views;
+
+public partial class MultiChoiceImageButton : ContentPage
+{
+    public MultiChoiceImageButton(MuiltiChoiceViewModel viewModel)
+    {
+        InitializeComponent();
+        BindingContext = viewModel;
+    }
+}

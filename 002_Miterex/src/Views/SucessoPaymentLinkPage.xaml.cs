@@ -1,0 +1,12 @@
+using Miterex.ViewModels;
+
+namespace Miterex.Views;
+
+public partial class SucessoPaymentLinkPage : ContentPage
+{
+    public SucessoPaymentLinkPage(PaymentViewModel viewModel)
+    {
+        InitializeComponent();
+        BindingContext = viewModel;
+    }
+}
