@@ -119,7 +119,7 @@ public class ContaService : IConta
         // The image is sent under form field "file" with its original file name.
         httpContent.Add(new StreamContent(await uploadFile.OpenReadAsync()), "file", uploadFile.FileName);
 
-        var responseMessage = await _httpClient.PostAsync("https://uploads.example/api/upload/foto", httpContent);
+        var responseMessage = await _httpClient.PostAsync(ApiSettings.UploadBaseAddress + "api/upload/foto", httpContent);
 
         return await responseMessage.Content.ReadAsStringAsync();
     }
