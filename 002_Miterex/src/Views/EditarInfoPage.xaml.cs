@@ -4,9 +4,18 @@ namespace Miterex.Views;
 
 public partial class EditarInfoPage : ContentPage
 {
+    private readonly EditarInfoViewModel _vm;
+
     public EditarInfoPage(EditarInfoViewModel viewModel)
     {
         InitializeComponent();
-        BindingContext = viewModel;
+        BindingContext = _vm = viewModel;
+    }
+
+    protected override async void OnAppearing()
+    {
+        base.OnAppearing();
+        // The stored information is read again on every visit, so the form shows what was saved.
+        await _vm.GetInfoUtilizadorAsync();
     }
 }
