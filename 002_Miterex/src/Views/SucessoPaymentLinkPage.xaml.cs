@@ -9,4 +9,12 @@ public partial class SucessoPaymentLinkPage : ContentPage
         InitializeComponent();
         BindingContext = viewModel;
     }
+
+    protected override async void OnAppearing()
+    {
+        base.OnAppearing();
+
+        // The QR image carries the PaymentId and SessionId that GerarLink stored before navigating here.
+        await ((PaymentViewModel)BindingContext).LoadQrCodeAsync();
+    }
 }
