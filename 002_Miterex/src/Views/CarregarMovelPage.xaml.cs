@@ -9,4 +9,14 @@ public partial class CarregarMovelPage : ContentPage
         InitializeComponent();
         BindingContext = viewModel;
     }
+
+    protected override async void OnAppearing()
+    {
+        base.OnAppearing();
+
+        // Loads the packages once: reloading on every return would drop the chosen package.
+        var vm = (CarregarMovelViewModel)BindingContext;
+        if (vm.Items.Count == 0)
+            await vm.InitializeAsync();
+    }
 }
