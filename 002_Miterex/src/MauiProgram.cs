@@ -176,6 +176,7 @@ namespace Miterex
 
 
             builder.Services.AddSingleton<Views.MultiChoiceImageButton>();
+            builder.Services.AddSingleton<MuiltiChoiceViewModel>();
 
 
             Microsoft.Maui.Handlers.EntryHandler.Mapper.AppendToMapping("Borderless", (handler, view) =>

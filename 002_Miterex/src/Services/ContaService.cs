@@ -108,7 +108,9 @@ public class ContaService : IConta
         FileResult? uploadFile = await FilePicker.PickAsync(new PickOptions
         {
             PickerTitle = "Selecionar Foto",
+#if ANDROID
             FileTypes = FilePickerFileType.Images
+#endif
         });
 
         if (uploadFile == null)
@@ -117,7 +119,7 @@ public class ContaService : IConta
         var httpContent = new MultipartFormDataContent();
 
         // The image is sent under form field "file" with its original file name.
-        httpContent.Add(new StreamContent(await uploadFile.OpenReadAsync()), "file", uploadFile.FileName);
+        httpContent.Add(new StreamContent(File.OpenRead(uploadFile.FullPath)), "file", uploadFile.FileName);
 
         var responseMessage = await _httpClient.PostAsync("https://uploads.example/api/upload/foto", httpContent);
 

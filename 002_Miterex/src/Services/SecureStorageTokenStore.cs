@@ -55,7 +55,7 @@ namespace Miterex.Services
         public async Task<bool> RefreshTokenAsync()
         {
 
-            _http.BaseAddress = new Uri("https://wallet-api.example/");
+            _http.BaseAddress ??= new Uri(ApiSettings.ApiBaseAddress);
             var refreshToken = await SecureStorage.GetAsync("refresh_token");
 
             var request = new RefreshTokenRequest

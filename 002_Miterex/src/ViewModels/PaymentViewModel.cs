@@ -226,13 +226,15 @@ public partial class PaymentViewModel : ObservableObject
         var result = await FilePicker.PickAsync(new PickOptions
         {
             PickerTitle = "Código QR",
+#if ANDROID
             FileTypes = FilePickerFileType.Images
+#endif
         });
 
         // Null when the user closes the picker without choosing a file.
         if (result == null) return;
 
-        using Stream stream = await result.OpenReadAsync();
+        using Stream stream = File.OpenRead(result.FullPath);
 
         QrCodeService readerService = new QrCodeService();
         string decodedText = readerService.ReadQr(stream);
