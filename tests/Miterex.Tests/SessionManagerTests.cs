@@ -22,7 +22,7 @@ public class SessionManagerTests
         try
         {
             Session.SessionDuration = TimeSpan.FromSeconds(4);
-            Session.AlertBeforeExpiration = TimeSpan.FromSeconds(2);
+            Session.AlertBeforeExpiration = TimeSpan.FromSeconds(3);
             var started = DateTime.Now;
             var tracking = Session.StartTrackSessionAsync();
 
