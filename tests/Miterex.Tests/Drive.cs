@@ -1,0 +1,62 @@
+using Microsoft.Maui;
+using Miterex.Views;
+using MiterexHost;
+
+namespace Miterex.Tests;
+
+/// <summary>
+/// Drives the shown page as a user does: finds an entry by its placeholder or hint, or a button or
+/// link by its text, types into it or presses it. A shown bottom sheet is searched first.
+/// </summary>
+public static class Drive
+{
+    public static Task Type(this Phone phone, string field, string text) =>
+        phone.RunAsync(() => { Find<Entry>(phone, e => e.Placeholder == field || (e.Parent as Syncfusion.Maui.Toolkit.TextInputLayout.SfTextInputLayout)?.Hint == field, field).Text = text; });
+
+    /// <summary>Presses a button, or taps a label, with that text.</summary>
+    public static Task Press(this Phone phone, string text) => phone.RunAsync(() =>
+    {
+        var view = Find<View>(phone, v => v is Button b ? b.Text == text : v is Label l && l.Text == text && l.GestureRecognizers.Count > 0, text);
+        if (view is Button button)
+            button.SendClicked();
+        else
+            foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>())
+                tap.Command?.Execute(tap.CommandParameter);
+    });
+
+    /// <summary>The text of every label shown, to read what the page says.</summary>
+    public static Task<string> Read(this Phone phone) => phone.RunAsync(() =>
+        string.Join("\n", Descendants(Root(phone)).OfType<Label>().Where(l => l.IsVisible).Select(l => l.Text)));
+
+    public static T Find<T>(Phone phone, Func<T, bool> match, string what) where T : Element =>
+        Descendants(Root(phone)).OfType<T>().FirstOrDefault(match)
+        ?? throw new InvalidOperationException($"No {typeof(T).Name} '{what}' on {phone.CurrentPage?.GetType().Name}");
+
+    private static Element Root(Phone phone) =>
+        (Element?)phone.Window.Page?.Navigation.ModalStack.LastOrDefault() ?? phone.CurrentPage!;
+
+    private static IEnumerable<Element> Descendants(Element root) =>
+        new[] { root }.Concat(((IVisualTreeElement)root).GetVisualChildren().OfType<Element>().SelectMany(Descendants));
+
+    /// <summary>Signs in through LoginPage and the login code, as a user does, and lands on MainPage.</summary>
+    public static async Task<Phone> SignedIn(string email, string password)
+    {
+        var phone = Api.NewPhone();
+        await phone.WaitForPageAsync<LoginPage>();
+        await phone.Type("Endereço de e-mail", email);
+        await phone.Type("A sua palavra-passe", password);
+        await phone.Press("Entrar");
+        await phone.TypeCode(email);
+        await phone.WaitForPageAsync<MainPage>();
+        return phone;
+    }
+
+    /// <summary>Fills the six boxes of ConfirmarLoginPage with the mailed login code.</summary>
+    public static async Task TypeCode(this Phone phone, string email, string? code = null)
+    {
+        var page = await phone.WaitForPageAsync<ConfirmarLoginPage>();
+        code ??= Api.LastCode(email);
+        for (int i = 0; i < 6; i++)
+            await phone.RunAsync(() => page.FindByName<Entry>($"Box{i + 1}").Text = code[i].ToString());
+    }
+}
