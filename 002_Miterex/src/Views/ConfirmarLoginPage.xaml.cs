@@ -31,6 +31,9 @@ public partial class ConfirmarLoginPage : ContentPage
             return;
         
         _vm.Hash = Hash;
+        // ClearValue below empties the entries but not the view model's boxes, whose old code
+        // would be validated as soon as the first new digit is typed.
+        _vm.ClearCommand.Execute(null);
 
         // Queued on the UI thread so every appearance starts with empty boxes and the cursor in
         // the first.
