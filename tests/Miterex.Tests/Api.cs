@@ -50,4 +50,8 @@ public static class Api
         var file = Directory.GetFiles(MailDir, $"*-{email}.txt").Order().Last();
         return Regex.Match(File.ReadAllText(file), @"Código: (\d+)").Groups[1].Value;
     }
+
+    /// <summary>The text of the newest mail to that address.</summary>
+    public static string LastMail(string email) =>
+        File.ReadAllText(Directory.GetFiles(MailDir, $"*-{email}.txt").Order().Last());
 }

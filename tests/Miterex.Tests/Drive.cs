@@ -59,4 +59,20 @@ public static class Drive
         for (int i = 0; i < 6; i++)
             await phone.RunAsync(() => page.FindByName<Entry>($"Box{i + 1}").Text = code[i].ToString());
     }
+
+    /// <summary>Waits until a shown label has that text.</summary>
+    public static Task WaitForText(this Phone phone, string text) => phone.WaitUntilAsync(
+        () => Descendants(Root(phone)).OfType<Label>().Any(l => l.IsVisible && l.Text == text), what: $"label '{text}'");
+
+    /// <summary>From LoginPage, fills RegisterPage for a new user and presses Registar.</summary>
+    public static async Task Register(this Phone phone, string email, string password)
+    {
+        await phone.Press("Ainda não tem uma conta Miterex? Registe-se!");
+        await phone.WaitForPageAsync<RegisterPage>();
+        await phone.Type("O seu nome", "Teste");
+        await phone.Type("Telefone", "9912345");
+        await phone.Type("Endereço de e-mail", email);
+        await phone.Type("A sua palavra-passe", password);
+        await phone.Press("Registar");
+    }
 }
