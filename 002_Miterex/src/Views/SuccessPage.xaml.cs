@@ -14,7 +14,7 @@ public partial class SuccessPage : ContentPage
 
 
 	async void ButtonGoToMainPage_Clicked(object sender, EventArgs e) =>
-		await Shell.Current.GoToAsync(nameof(MainPage));
+		await Shell.Current.GoToAsync($"//{nameof(MainPage)}");
     protected override async void OnAppearing()
     {
 		base.OnAppearing();
