@@ -1,6 +1,8 @@
 using System.Diagnostics;
 using System.Net;
+using System.Net.Http.Json;
 using System.Net.Sockets;
+using System.Text.Json;
 using System.Text.RegularExpressions;
 using MiterexHost;
 
@@ -49,5 +51,42 @@ public static class Api
     {
         var file = Directory.GetFiles(MailDir, $"*-{email}.txt").Order().Last();
         return Regex.Match(File.ReadAllText(file), @"Código: (\d+)").Groups[1].Value;
+    }
+
+    /// <summary>A new confirmed client (password "Novo#12345", no money), registered through the API.</summary>
+    public static async Task<string> NewUser()
+    {
+        string email = $"u{Guid.NewGuid():N}@miterex.test";
+        using var http = new HttpClient { BaseAddress = new Uri(Url.Value) };
+        var r = await http.PostAsJsonAsync("api/utilizador/register", new { Email = email, Password = "Novo#12345", Nome = "Novo Cliente", Telefone = "9912345" });
+        string hash = (await r.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("hash").GetString()!;
+        (await http.PostAsJsonAsync("api/utilizador/validarRegisto", new { UserId = hash, Otp = int.Parse(LastCode(email)) })).EnsureSuccessStatusCode();
+        return email;
+    }
+
+    /// <summary>An HttpClient on the API signed in as that user (test setup and checks, not the app).</summary>
+    public static async Task<HttpClient> As(string email, string password)
+    {
+        var http = new HttpClient { BaseAddress = new Uri(Url.Value) };
+        var login = await (await http.PostAsJsonAsync("api/utilizador/auth", new { Email = email, Password = password })).Content.ReadFromJsonAsync<JsonElement>();
+        http.DefaultRequestHeaders.Authorization = new("Bearer", login.GetProperty("accessToken").GetString());
+        return http;
+    }
+
+    /// <summary>Makes that many transfers of montante from the user to the e-mail, through the API.</summary>
+    public static async Task Send(string email, string password, string to, decimal montante, int times = 1)
+    {
+        using var http = await As(email, password);
+        for (int i = 0; i < times; i++)
+            Assert.True((await (await http.PostAsJsonAsync("api/trans/transferirWithEmail", new { Email = to, Montante = montante, Descricao = $"teste {i}", Tipo = 1 }))
+                .Content.ReadFromJsonAsync<JsonElement>()).GetProperty("success").GetBoolean());
+    }
+
+    /// <summary>The balance of the user's Corrente account, as the API tells it ("1 234,50 ECV").</summary>
+    public static async Task<decimal> Balance(string email, string password)
+    {
+        using var http = await As(email, password);
+        string text = (await http.GetFromJsonAsync<JsonElement>("api/conta/balance?t=1")).GetProperty("balance").GetString()!;
+        return decimal.Parse(text.Replace(" ECV", "").Replace(" ", ""), new System.Globalization.CultureInfo("pt-CV"));
     }
 }

@@ -59,4 +59,26 @@ public static class Drive
         for (int i = 0; i < 6; i++)
             await phone.RunAsync(() => page.FindByName<Entry>($"Box{i + 1}").Text = code[i].ToString());
     }
+
+    /// <summary>Moves the focus into and out of an entry, as a user leaving the field (its Unfocused runs).</summary>
+    public static Task Leave(this Phone phone, string placeholder) => phone.RunAsync(() =>
+    {
+        IView entry = Find<Entry>(phone, e => e.Placeholder == placeholder, placeholder);
+        entry.IsFocused = true;
+        entry.IsFocused = false;
+    });
+
+    /// <summary>Opens the Perfil tab and picks the account of that type, as a tap on it does; back on MainPage.</summary>
+    public static async Task UseAccount(this Phone phone, int tipo)
+    {
+        await phone.GoToAsync("//PerfilPage");
+        var vm = (Miterex.ViewModels.PerfilViewModel)(await phone.WaitForPageAsync<PerfilPage>()).BindingContext;
+        await phone.WaitUntilAsync(() => vm.Contas.Any(c => c.Tipo == tipo), what: $"account type {tipo}");
+        await phone.RunAsync(() => vm.ContaSelecionadaCommand.ExecuteAsync(vm.Contas.First(c => c.Tipo == tipo)));
+        await phone.WaitForPageAsync<MainPage>();
+    }
+
+    /// <summary>Waits until a shown label says that text.</summary>
+    public static Task WaitForText(this Phone phone, string text) =>
+        phone.WaitUntilAsync(() => Descendants(Root(phone)).OfType<Label>().Any(l => l.IsVisible && l.Text == text), what: $"text '{text}'");
 }
