@@ -33,7 +33,9 @@ namespace The49.Maui.BottomSheet
         {
             if (_host == null)
                 return;
-            var navigation = Application.Current!.Windows[0].Page!.Navigation;
+            // The window's navigation, not the Shell's: a real sheet is no Shell route, and Shell's
+            // modal pop re-resolves the route (ambiguous over a pushed page, as MainPage/CarregadorPage).
+            var navigation = Application.Current!.Windows[0].Navigation;
             if (navigation.ModalStack.LastOrDefault() == _host)
                 await navigation.PopModalAsync(animated);
             _host = null;
