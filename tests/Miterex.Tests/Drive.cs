@@ -59,4 +59,17 @@ public static class Drive
         for (int i = 0; i < 6; i++)
             await phone.RunAsync(() => page.FindByName<Entry>($"Box{i + 1}").Text = code[i].ToString());
     }
+
+    /// <summary>Waits until a shown label reads that text.</summary>
+    public static Task WaitForText(this Phone phone, string text) =>
+        phone.WaitUntilAsync(() => Descendants(Root(phone)).OfType<Label>().Any(l => l.IsVisible && l.Text == text), what: $"text '{text}'");
+
+    /// <summary>Taps an item of a list: makes its view from the ItemTemplate, as the platform does, and runs its taps.</summary>
+    public static Task TapItem(this Phone phone, ItemsView list, object item) => phone.RunAsync(() =>
+    {
+        var view = (View)list.ItemTemplate.CreateContent();
+        view.BindingContext = item;
+        foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>())
+            tap.Command?.Execute(tap.CommandParameter);
+    });
 }
