@@ -93,4 +93,13 @@ public static class Drive
         await phone.RunAsync(() => vm.ContaSelecionadaCommand.ExecuteAsync(vm.Contas.First(c => c.Tipo == tipo)));
         await phone.WaitForPageAsync<MainPage>();
     }
+
+    /// <summary>Taps an item of a list: makes its view from the ItemTemplate, as the platform does, and runs its taps.</summary>
+    public static Task TapItem(this Phone phone, ItemsView list, object item) => phone.RunAsync(() =>
+    {
+        var view = (View)list.ItemTemplate.CreateContent();
+        view.BindingContext = item;
+        foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>())
+            tap.Command?.Execute(tap.CommandParameter);
+    });
 }
