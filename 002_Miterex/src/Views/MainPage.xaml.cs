@@ -5,7 +5,7 @@ namespace Miterex.Views;
 public partial class MainPage : ContentPage
 {
     private readonly HomeViewModel _vm;
-    private bool _isInitialize;
+    private int _contaCarregada;
     public MainPage(HomeViewModel viewModel)
     {
         InitializeComponent();
@@ -29,9 +29,9 @@ public partial class MainPage : ContentPage
         else if (tipoConta == 4)
             ButtonCarregamentoCarregadores.IsVisible = true;
 
-        // Panels update on every visit, but data loads only on the first.
-        if (_isInitialize) return;
-        _isInitialize = true;
+        // Panels update on every visit, but data loads only when the active account changed.
+        if (_contaCarregada == tipoConta) return;
+        _contaCarregada = tipoConta;
         await _vm.InitializeAsync();
         // Hidden until the first load finishes.
         MoreTransactionButton.IsVisible = true;
