@@ -93,7 +93,7 @@ public partial class FaturaViewModel : ObservableObject
         if (string.IsNullOrEmpty(code))
             return;              
 
-        if (!code.Contains("Entidade:") && !code.Contains("Reference:") && !code.Contains("Montante:"))
+        if (!code.Contains("Entidade:") || !code.Contains("Reference:") || !code.Contains("Montante:"))
             return;        
 
         // Expected payload is three ';'-separated 'Key:Value' fields in this order. For example,
