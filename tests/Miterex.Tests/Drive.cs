@@ -59,4 +59,27 @@ public static class Drive
         for (int i = 0; i < 6; i++)
             await phone.RunAsync(() => page.FindByName<Entry>($"Box{i + 1}").Text = code[i].ToString());
     }
+
+    /// <summary>Taps the list item that shows that text (the view with a tap gesture around its
+    /// label). A CollectionView's items are drawn from its template, as the platform draws them.</summary>
+    public static Task Tap(this Phone phone, string text) => phone.RunAsync(() =>
+    {
+        var drawn = Descendants(Root(phone)).OfType<CollectionView>().SelectMany(list => list.ItemsSource?.Cast<object>()
+            .Select(item => { var v = (View)list.ItemTemplate.CreateContent(); v.BindingContext = item; return (Element)v; }) ?? []);
+        Element? view = new[] { Root(phone) }.Concat(drawn).SelectMany(Descendants).OfType<Label>().FirstOrDefault(l => l.Text == text)
+            ?? throw new InvalidOperationException($"No item '{text}' on {phone.CurrentPage?.GetType().Name}");
+        while (view is not (null or View { GestureRecognizers.Count: > 0 }))
+            view = view.Parent;
+        foreach (var tap in (view as View)?.GestureRecognizers.OfType<TapGestureRecognizer>() ?? [])
+            tap.Command?.Execute(tap.CommandParameter);
+    });
+
+    /// <summary>The active account's balance, as the app's account service reads it.</summary>
+    public static async Task<decimal> ReadBalance(this Phone phone) =>
+        decimal.Parse((await phone.RunAsync(() => phone.Services.GetRequiredService<Miterex.Services.IConta>().GetContaInfoAsync())).Balance.Replace(" ECV", ""),
+            new System.Globalization.CultureInfo("pt-CV"));
+
+    /// <summary>Waits until the shown labels, read as Read() reads them, hold that text.</summary>
+    public static Task WaitForText(this Phone phone, string text) => phone.WaitUntilAsync(() =>
+        string.Join("\n", Descendants(Root(phone)).OfType<Label>().Where(l => l.IsVisible).Select(l => l.Text)).Contains(text), what: $"text '{text}'");
 }
