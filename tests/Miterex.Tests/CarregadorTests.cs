@@ -3,7 +3,6 @@ using Miterex.Services;
 using Miterex.ViewModels;
 using Miterex.Views;
 using MiterexHost;
-using ZXing.Net.Maui.Controls;
 
 namespace Miterex.Tests;
 
@@ -19,10 +18,7 @@ public class CarregadorTests
     static async Task<Phone> WithAccount(string email, string password, int tipo, string panel)
     {
         var phone = await Drive.SignedIn(email, password);
-        await phone.GoToAsync("//PerfilPage");
-        var vm = (PerfilViewModel)(await phone.WaitForPageAsync<PerfilPage>()).BindingContext;
-        await phone.WaitUntilAsync(() => vm.Contas.Any(c => c.Tipo == tipo));
-        await phone.RunAsync(() => vm.ContaSelecionadaCommand.Execute(vm.Contas.First(c => c.Tipo == tipo)));
+        await phone.UseAccount(tipo);
         await phone.WaitUntilAsync(() => phone.CurrentPage is MainPage p && ((VisualElement)p.FindByName(panel)).IsVisible, what: panel);
         return phone;
     }
@@ -30,17 +26,8 @@ public class CarregadorTests
     static decimal Ecv(string text) => decimal.Parse(text.Replace(" ECV", ""), NumberStyles.Number, new CultureInfo("pt-CV"));
     /// <summary>Ana's balance, read through the API as ReembolsoPage reads it.</summary>
     static async Task<decimal> Ana(Phone phone) => Ecv((await phone.Services.GetRequiredService<IReembolso>().VerificarExistenciaUtilizadorAsync(AnaQr)).Montante);
-    /// <summary>The balance of the signed-in user's active account.</summary>
-    static async Task<decimal> Own(Phone phone) => Ecv((await phone.Services.GetRequiredService<IConta>().GetContaInfoAsync()).Balance);
 
     static Task SheetShown(Phone phone) => phone.WaitUntilAsync(() => phone.Window.Navigation.ModalStack.Count > 0, what: "bottom sheet");
-
-    /// <summary>Hands the camera of the shown ReadQrCode the QR text.</summary>
-    static async Task Scan(Phone phone, string text)
-    {
-        var page = await phone.WaitForPageAsync<ReadQrCode>();
-        await phone.RunAsync(() => page.FindByName<CameraBarcodeReaderView>("BarcodeReaderView").Read(text));
-    }
 
     /// <summary>Carlos presses Carregar on the shown page and waits for the new AppShell (success).</summary>
     static async Task CarregarAndWaitForHome(Phone phone)
@@ -54,7 +41,7 @@ public class CarregadorTests
     public async Task CarregamentoByEmailMovesTheAmountToTheClient()
     {
         using var phone = await WithAccount("carlos@miterex.test", "Carlos#12345", 3, "GridCarregador");
-        decimal ana = await Ana(phone), carlos = await Own(phone);
+        decimal ana = await Ana(phone), carlos = await phone.ReadBalance();
         await phone.Press("Carregamento");
         await SheetShown(phone);
         await phone.Press("Carregar com endereço de e-mail");
@@ -64,25 +51,25 @@ public class CarregadorTests
         await phone.Type("Código de segurança", "4321");
         await CarregarAndWaitForHome(phone);
         Assert.Equal(ana + 12.5m, await Ana(phone));
-        Assert.Equal(carlos - 12.5m, await Own(phone));
+        Assert.Equal(carlos - 12.5m, await phone.ReadBalance());
     }
 
     [Fact]
     public async Task CarregamentoByQrShowsTheClientAndMovesTheAmount()
     {
         using var phone = await WithAccount("carlos@miterex.test", "Carlos#12345", 3, "GridCarregador");
-        decimal ana = await Ana(phone), carlos = await Own(phone);
+        decimal ana = await Ana(phone), carlos = await phone.ReadBalance();
         await phone.Press("Carregamento");
         await SheetShown(phone);
         await phone.Press("Carregar com código QR");
-        await Scan(phone, AnaQr);
+        await phone.Scan(AnaQr);
         await phone.WaitForPageAsync<CarregarWithQrCode>();
         await phone.WaitForText("Ana Tavares");
         await phone.Type("Montante", "30");
         await phone.Type("Código de segurança", "4321");
         await CarregarAndWaitForHome(phone);
         Assert.Equal(ana + 30, await Ana(phone));
-        Assert.Equal(carlos - 30, await Own(phone));
+        Assert.Equal(carlos - 30, await phone.ReadBalance());
     }
 
     [Fact]
@@ -93,7 +80,7 @@ public class CarregadorTests
         await phone.Press("Carregamento");
         await SheetShown(phone);
         await phone.Press("Carregar com código QR");
-        await Scan(phone, AnaQr);
+        await phone.Scan(AnaQr);
         await phone.WaitForPageAsync<CarregarWithQrCode>();
         await phone.WaitForText("Ana Tavares");
         await phone.Type("Montante", "0");
@@ -114,9 +101,9 @@ public class CarregadorTests
     public async Task LevantamentoShowsTheClientAndMovesTheAmountToTheCarregador()
     {
         using var phone = await WithAccount("carlos@miterex.test", "Carlos#12345", 3, "GridCarregador");
-        decimal ana = await Ana(phone), carlos = await Own(phone);
+        decimal ana = await Ana(phone), carlos = await phone.ReadBalance();
         await phone.Press("Levantamento");
-        await Scan(phone, AnaQr);
+        await phone.Scan(AnaQr);
         await phone.WaitForPageAsync<ReembolsoPage>();
         await phone.WaitForText("Ana Tavares");
         await phone.WaitForText((await phone.Services.GetRequiredService<IReembolso>().VerificarExistenciaUtilizadorAsync(AnaQr)).Montante);
@@ -125,7 +112,7 @@ public class CarregadorTests
         await phone.WaitForPageAsync<SuccessPage>();
         await phone.WaitForText("20,50 ECV");
         Assert.Equal(ana - 20.5m, await Ana(phone));
-        Assert.Equal(carlos + 20.5m, await Own(phone));
+        Assert.Equal(carlos + 20.5m, await phone.ReadBalance());
     }
 
     [Fact]
@@ -133,7 +120,7 @@ public class CarregadorTests
     {
         using var phone = await WithAccount("carlos@miterex.test", "Carlos#12345", 3, "GridCarregador");
         await phone.Press("Levantamento");
-        await Scan(phone, AnaQr);
+        await phone.Scan(AnaQr);
         await phone.WaitForPageAsync<ReembolsoPage>();
         await phone.WaitForText("Ana Tavares");
         await phone.Type("Montante", "0");
@@ -150,7 +137,7 @@ public class CarregadorTests
         var page = await phone.WaitForPageAsync<CarregadorPage>();
         var vm = (CarregadorViewModel)page.BindingContext;
         await phone.WaitUntilAsync(() => vm.Carregadores.Any(c => c.Nome == "Carlos Semedo") && vm.Carregadores.Any(c => c.Nome == "Joana Fortes"));
-        await phone.TapItem(page.FindByName<CollectionView>("collectionView"), vm.Carregadores.First(c => c.Nome == "Carlos Semedo"));
+        await phone.Tap("Carlos Semedo");
         await SheetShown(phone);
         await phone.WaitForText("Carlos Semedo");
         return (phone, vm);
@@ -161,12 +148,12 @@ public class CarregadorTests
     {
         var (phone, vm) = await CarlosSheet();
         using var _ = phone;
-        decimal master = await Own(phone), carlos = Ecv(vm.Carregadores.First(c => c.Nome == "Carlos Semedo").Montante);
+        decimal master = await phone.ReadBalance(), carlos = Ecv(vm.Carregadores.First(c => c.Nome == "Carlos Semedo").Montante);
         await phone.Type("Montante", "100,5");
         await phone.Press("Carregar");
         await phone.WaitUntilAsync(() => phone.Window.Navigation.ModalStack.Count == 0, what: "sheet closed");
         Assert.Equal("Carregamento: Conta do carregador carregada com sucesso.", phone.LastAlert);
-        Assert.Equal(master - 100.5m, await Own(phone));
+        Assert.Equal(master - 100.5m, await phone.ReadBalance());
         var lista = await phone.Services.GetRequiredService<ICarregador>().GetCarregadoresAsync();
         Assert.Equal(carlos + 100.5m, Ecv(lista.First(c => c.Nome == "Carlos Semedo").Montante));
         Assert.Empty(phone.Errors);

@@ -90,15 +90,6 @@ public static class Drive
         await phone.WaitForPageAsync<MainPage>();
     }
 
-    /// <summary>Taps an item of a list: makes its view from the ItemTemplate, as the platform does, and runs its taps.</summary>
-    public static Task TapItem(this Phone phone, ItemsView list, object item) => phone.RunAsync(() =>
-    {
-        var view = (View)list.ItemTemplate.CreateContent();
-        view.BindingContext = item;
-        foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>())
-            tap.Command?.Execute(tap.CommandParameter);
-    });
-
     /// <summary>Taps the list item that shows that text (the view with a tap gesture around its
     /// label). A CollectionView's items are drawn from its template, as the platform draws them.</summary>
     public static Task Tap(this Phone phone, string text) => phone.RunAsync(() =>
@@ -121,4 +112,11 @@ public static class Drive
     /// <summary>Waits until the shown labels, read as Read() reads them, hold that text.</summary>
     public static Task WaitForText(this Phone phone, string text) => phone.WaitUntilAsync(() =>
         string.Join("\n", Descendants(Root(phone)).OfType<Label>().Where(l => l.IsVisible).Select(l => l.Text)).Contains(text), what: $"text '{text}'");
+
+    /// <summary>Hands the camera of the shown ReadQrCode the text it reads.</summary>
+    public static async Task Scan(this Phone phone, string text)
+    {
+        var reader = await phone.WaitForPageAsync<ReadQrCode>();
+        await phone.RunAsync(() => reader.FindByName<ZXing.Net.Maui.Controls.CameraBarcodeReaderView>("BarcodeReaderView").Read(text));
+    }
 }

@@ -1,7 +1,6 @@
 using Miterex.Helpers;
 using Miterex.Views;
 using MiterexHost;
-using ZXing.Net.Maui.Controls;
 
 namespace Miterex.Tests;
 
@@ -24,13 +23,6 @@ public class PaymentTests
         await phone.Tap(entidade);
         await phone.Type("Referência", referencia);
         await phone.Type("Montante", montante);
-    }
-
-    /// <summary>Reads the QR code of a page or a file as the camera would hand it on.</summary>
-    private static async Task Scan(Phone phone, string text)
-    {
-        var reader = await phone.WaitForPageAsync<ReadQrCode>();
-        await phone.RunAsync(() => reader.FindByName<CameraBarcodeReaderView>("BarcodeReaderView").Read(text));
     }
 
     [Fact]
@@ -80,7 +72,7 @@ public class PaymentTests
         using var phone = await OnMenu("Pagar Fatura", "maria@miterex.test", "Maria#12345");
         await phone.WaitForPageAsync<FaturaPage>();
         await phone.Press("Ler código QR");
-        await Scan(phone, "Entidade:2;Reference:AS7700123;Montante:1200");
+        await phone.Scan("Entidade:2;Reference:AS7700123;Montante:1200");
 
         await phone.WaitForPageAsync<DetalheFaturaPage>();
         await phone.WaitForText("Águas de Santiago");
@@ -221,7 +213,7 @@ public class PaymentTests
 
         using var maria = await OnPaymentPage("maria@miterex.test", "Maria#12345");
         await maria.Press("Ler código QR");
-        await Scan(maria, text);
+        await maria.Scan(text);
         await maria.WaitForPageAsync<PaymentDetailPage>();
         await maria.WaitForText("Ana Tavares\n125,50 ECV\nJantar de sábado");
         Assert.Empty(maria.Errors);

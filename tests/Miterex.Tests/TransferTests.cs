@@ -1,6 +1,5 @@
 using Miterex.Views;
 using MiterexHost;
-using ZXing.Net.Maui.Controls;
 
 namespace Miterex.Tests;
 
@@ -76,9 +75,8 @@ public class TransferTests
     public async Task TransferByQrShowsTheReceiverAndSends()
     {
         using var phone = await FromTransferSheet("Leitura de código QR");
-        var reader = await phone.WaitForPageAsync<ReadQrCode>();
         // The camera reads Maria's QrCodePage.
-        await phone.RunAsync(() => reader.FindByName<CameraBarcodeReaderView>("BarcodeReaderView").Read($"{Maria}:1000000102"));
+        await phone.Scan($"{Maria}:1000000102");
         await phone.WaitForPageAsync<TransferirWithQrCodePage>();
         await phone.WaitForText("Maria Lopes");
 
