@@ -14,20 +14,6 @@ public class AccountSecurityTests
 {
     private static readonly SessionManager Session = SessionManager.Instance;
 
-    /// <summary>A new user, registered and confirmed through the pages, on LoginPage.</summary>
-    private static async Task<(Phone, string)> NewUser()
-    {
-        string email = $"u{Guid.NewGuid():N}@miterex.test";
-        var phone = Api.NewPhone();
-        await phone.WaitForPageAsync<LoginPage>();
-        await phone.Register(email, "Teste#123");
-        await phone.WaitForPageAsync<ConfirmarEmailPage>();
-        await phone.Type("Código OTP", Api.LastCode(email));
-        await phone.Press("Confirmar");
-        await phone.WaitForPageAsync<LoginPage>();
-        return (phone, email);
-    }
-
     private static async Task Login(Phone phone, string email, string password)
     {
         await phone.Type("Endereço de e-mail", email);
@@ -97,8 +83,10 @@ public class AccountSecurityTests
     [Fact]
     public async Task ResetPasswordMailsPasswordThatLogsIn()
     {
-        var (phone, email) = await NewUser();
-        using var _ = phone;
+        // A new user: this test changes its password on the shared API.
+        string email = await Api.NewUser();
+        using var phone = Api.NewPhone();
+        await phone.WaitForPageAsync<LoginPage>();
         await phone.Press("Esqueceu a palavra-passe?");
         await phone.WaitForPageAsync<ResetPasswordPage>();
         await phone.Type("Endereço de e-mail", email);
@@ -116,17 +104,14 @@ public class AccountSecurityTests
     [Fact]
     public async Task ChangePasswordShowsAlertAndNewPasswordLogsIn()
     {
-        var (phone, email) = await NewUser();
-        using (phone)
+        string email = await Api.NewUser();
+        using (var phone = await Drive.SignedIn(email, "Novo#12345"))
         {
-            await Login(phone, email, "Teste#123");
-            await phone.TypeCode(email);
-            await phone.WaitForPageAsync<MainPage>();
             await phone.GoToAsync("//PerfilPage");
             await phone.WaitForPageAsync<PerfilPage>();
             await phone.Press("Mudar palavra-passe");
             await phone.WaitForPageAsync<ChangePasswordPage>();
-            await phone.Type("Palavra-passe actual", "Teste#123");
+            await phone.Type("Palavra-passe actual", "Novo#12345");
             await phone.Type("Nova palavra-passe", "Nova#12345");
             await phone.Type("Confirmar a nova palavra-passe", "Nova#12345");
             await phone.Press("Mudar palavra-passe");
