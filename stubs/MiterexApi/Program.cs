@@ -1,5 +1,5 @@
 // Stand-in for the Miterex server, written from the app's callers (002_Miterex/src/Services and
-// ViewModels) and /work/shared/api.md. Serves every call the app makes, plus the photo upload, on
+// ViewModels) and ../shared/api.md. Serves every call the app makes, plus the photo upload, on
 // 127.0.0.1 with state in memory (seeded from seed.json). Not the real server's code.
 //
 // Settings (environment): ASPNETCORE_URLS or --urls (default http://127.0.0.1:5080, loopback only),

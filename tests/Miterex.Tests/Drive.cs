@@ -94,15 +94,21 @@ public static class Drive
     /// label). A CollectionView's items are drawn from its template, as the platform draws them.</summary>
     public static Task Tap(this Phone phone, string text) => phone.RunAsync(() =>
     {
-        var drawn = Descendants(Root(phone)).OfType<CollectionView>().SelectMany(list => list.ItemsSource?.Cast<object>()
-            .Select(item => { var v = (View)list.ItemTemplate.CreateContent(); v.BindingContext = item; return (Element)v; }) ?? []);
-        Element? view = new[] { Root(phone) }.Concat(drawn).SelectMany(Descendants).OfType<Label>().FirstOrDefault(l => l.Text == text)
+        Element? view = new[] { Root(phone) }.Concat(Drawn(phone)).SelectMany(Descendants).OfType<Label>().FirstOrDefault(l => l.Text == text)
             ?? throw new InvalidOperationException($"No item '{text}' on {phone.CurrentPage?.GetType().Name}");
         while (view is not (null or View { GestureRecognizers.Count: > 0 }))
             view = view.Parent;
         foreach (var tap in (view as View)?.GestureRecognizers.OfType<TapGestureRecognizer>() ?? [])
             tap.Command?.Execute(tap.CommandParameter);
     });
+
+    /// <summary>Each list row as drawn from its template: the texts of its labels, spans joined, split by " / ".</summary>
+    public static Task<List<string>> Rows(this Phone phone) => phone.RunAsync(() => Drawn(phone)
+        .Select(row => string.Join(" / ", Descendants(row).OfType<Label>().Select(l => l.Text ?? l.FormattedText?.ToString()))).ToList());
+
+    private static IEnumerable<Element> Drawn(Phone phone) =>
+        Descendants(Root(phone)).OfType<CollectionView>().SelectMany(list => list.ItemsSource?.Cast<object>()
+            .Select(item => { var v = (View)list.ItemTemplate.CreateContent(); v.BindingContext = item; return (Element)v; }) ?? []);
 
     /// <summary>The active account's balance, as the app's account service reads it.</summary>
     public static async Task<decimal> ReadBalance(this Phone phone) =>

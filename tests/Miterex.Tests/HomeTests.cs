@@ -54,6 +54,7 @@ public class HomeTests
     {
         string email = await Api.NewUser();
         await Api.Send("ana@miterex.test", "Ana#12345", email, 1m, 25);
+        await Api.Send(email, "Novo#12345", "maria@miterex.test", 2m);
         using var phone = await Drive.SignedIn(email, "Novo#12345");
         await phone.WaitUntilAsync(() => Drive.Find<Button>(phone, b => b.Text == "Ver mais transações", "more").IsVisible);
         await phone.Press("Ver mais transações");
@@ -64,13 +65,17 @@ public class HomeTests
         // Scrolling near the end runs the list's RemainingItemsThresholdReachedCommand.
         var list = page.FindByName<CollectionView>("collectionView");
         await phone.RunAsync(() => list.RemainingItemsThresholdReachedCommand.Execute(null));
-        await phone.WaitUntilAsync(() => vm.Items.Count == 25 && !vm.HasMoreItems && !vm.IsLoadingMore, what: "last page");
-        Assert.Equal(25, vm.Items.Select(t => t.TransactionId).Distinct().Count());
+        await phone.WaitUntilAsync(() => vm.Items.Count == 26 && !vm.HasMoreItems && !vm.IsLoadingMore, what: "last page");
+        Assert.Equal(26, vm.Items.Select(t => t.TransactionId).Distinct().Count());
+        // Each row names the other party: the receiver of a sent transfer, the sender of a received one.
+        var rows = await phone.Rows();
+        Assert.Single(rows, r => r.StartsWith("Maria Lopes / ") && r.Contains("2,00 ECV"));
+        Assert.Equal(25, rows.Count(r => r.StartsWith("Ana Tavares / ")));
 
         bool asked = false;
         vm.PropertyChanged += (_, e) => asked |= e.PropertyName == nameof(vm.IsLoadingMore);
         await phone.RunAsync(() => list.RemainingItemsThresholdReachedCommand.Execute(null));
         Assert.False(asked);
-        Assert.Equal(25, vm.Items.Count);
+        Assert.Equal(26, vm.Items.Count);
     }
 }
