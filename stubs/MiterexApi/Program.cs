@@ -190,14 +190,14 @@ api.MapPost("api/utilizador/changePassword", (HttpContext c, ChangePasswordDto d
 });
 
 // Stored under a new random name; the answer body is that name as plain text (ContaService reads it
-// whole, and takes any body as the name, so errors answer with an empty body).
+// whole). A refusal answers with an error status and its message as the body.
 api.MapPost("api/upload/foto", async (HttpContext c) =>
 {
-    if (!c.Request.HasFormContentType) return Results.StatusCode(415);
+    if (!c.Request.HasFormContentType) return Results.Text("Pedido sem ficheiro.", statusCode: 415);
     var file = (await c.Request.ReadFormAsync()).Files.GetFile("file");
-    if (file == null || file.Length == 0) return Results.StatusCode(400);
+    if (file == null || file.Length == 0) return Results.Text("Ficheiro vazio.", statusCode: 400);
     string ext = Path.GetExtension(file.FileName).ToLowerInvariant();
-    if (ext is not (".png" or ".jpg" or ".jpeg" or ".gif" or ".webp" or ".bmp" or ".heic")) return Results.StatusCode(415);
+    if (ext is not (".png" or ".jpg" or ".jpeg" or ".gif" or ".webp" or ".bmp" or ".heic")) return Results.Text("Tipo de ficheiro não suportado.", statusCode: 415);
     Directory.CreateDirectory(store.UploadDir);
     string name = RandomHex(12) + ext;
     await using (var fs = File.Create(Path.Combine(store.UploadDir, name))) await file.CopyToAsync(fs);

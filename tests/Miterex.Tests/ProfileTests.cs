@@ -108,11 +108,18 @@ public class ProfileTests
     }
 
     [Fact]
-    public async Task CancelledPhotoPickChangesNothing()
+    public async Task CancelledOrRefusedPhotoChangesNothing()
     {
         using var phone = await OnPerfil("carlos@miterex.test", "Carlos#12345");
         string? before = await phone.SecureStorage.GetAsync("user_photo");
         await MudarFoto(phone, null);
+        Assert.Equal(before, await phone.SecureStorage.GetAsync("user_photo"));
+        Assert.Equal(before, await FotoOnServer(phone));
+
+        // The upload server refuses a file that is no image, with its message as the body.
+        string text = Path.Combine(phone.HostDir, "nota.txt");
+        File.WriteAllText(text, "não é uma imagem");
+        await MudarFoto(phone, text);
         Assert.Equal(before, await phone.SecureStorage.GetAsync("user_photo"));
         Assert.Equal(before, await FotoOnServer(phone));
         Assert.Empty(phone.Errors);

@@ -85,8 +85,9 @@ public class ContaService : IConta
 
 
     /// <summary>
-    /// Returns null when the picker is cancelled or the upload body is empty. Otherwise the upload
-    /// body is recorded as the file name and returned.
+    /// Returns null when the picker is cancelled, the upload fails or its body is empty, or the
+    /// server does not record the name. Otherwise the upload body is recorded as the file name and
+    /// returned.
     /// </summary>
     public async Task<string?> MudarFotoAsync()
     {
@@ -95,7 +96,8 @@ public class ContaService : IConta
         if (string.IsNullOrEmpty(response))
             return null;
 
-        await UpdateFotoInDatabaseAsync(response);
+        if (!(await UpdateFotoInDatabaseAsync(response)).Success)
+            return null;
         return response;
     }
 
@@ -116,12 +118,16 @@ public class ContaService : IConta
         if (uploadFile == null)
             return null;
 
-        var httpContent = new MultipartFormDataContent();
+        using var httpContent = new MultipartFormDataContent();
 
         // The image is sent under form field "file" with its original file name.
         httpContent.Add(new StreamContent(File.OpenRead(uploadFile.FullPath)), "file", uploadFile.FileName);
 
         var responseMessage = await _httpClient.PostAsync(ApiSettings.UploadBaseAddress + "api/upload/foto", httpContent);
+
+        // An error body is the server's message, not a file name.
+        if (!responseMessage.IsSuccessStatusCode)
+            return null;
 
         return await responseMessage.Content.ReadAsStringAsync();
     }
