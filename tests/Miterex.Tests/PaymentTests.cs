@@ -67,11 +67,21 @@ public class PaymentTests
     }
 
     [Fact]
-    public async Task BillQrCodeFillsAndValidatesDetail()
+    public async Task BillQrCodeFillsAndValidatesDetailAfterMalformedCodesAreIgnored()
     {
         using var phone = await OnMenu("Pagar Fatura", "maria@miterex.test", "Maria#12345");
         await phone.WaitForPageAsync<FaturaPage>();
+        await phone.WaitForText("Electra"); // the merchants are loaded, so the page is not busy
         await phone.Press("Ler código QR");
+        // Each malformed code opens the detail page and is ignored; back, the scanner reads again.
+        foreach (var code in new[] { "Entidade:2;Reference:AS7700123,Montante:1200", "Entidade:2;Reference:AS7700123;Montante:mil" })
+        {
+            await phone.Scan(code);
+            await phone.WaitForPageAsync<DetalheFaturaPage>();
+            await phone.WaitForIdleAsync();
+            Assert.Empty(phone.Errors);
+            await phone.RunAsync(() => phone.Shell!.Navigation.PopAsync());
+        }
         await phone.Scan("Entidade:2;Reference:AS7700123;Montante:1200");
 
         await phone.WaitForPageAsync<DetalheFaturaPage>();

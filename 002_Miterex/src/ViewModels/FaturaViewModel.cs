@@ -100,19 +100,25 @@ public partial class FaturaViewModel : ObservableObject
         // "Entidade:123;Reference:AB9;Montante:25" gives Entidade 123, Referencia "AB9" and
         // Montante 25.
         string[] parts = code.Split(';');
+        if (parts.Length < 3)
+            return;
 
         string[] entidadeParts = parts[0].Split(':');
         string[] referenciaParts = parts[1].Split(':');
         string[] montanteParts = parts[2].Split(':');
         
-        if (entidadeParts.Length > 1 && referenciaParts.Length != 0 && montanteParts.Length != 0)
+        if (entidadeParts.Length > 1 && referenciaParts.Length > 1 && montanteParts.Length > 1
+            && int.TryParse(entidadeParts[1], out int entidadeLida) && decimal.TryParse(montanteParts[1], out decimal montanteLido))
         {
-            Entidade = int.Parse(entidadeParts[1]);
+            Entidade = entidadeLida;
             Referencia = referenciaParts[1];
-            Montante = decimal.Parse(montanteParts[1]);
+            Montante = montanteLido;
             // The code carries no description, so any earlier one is cleared.
             Descricao = string.Empty;
         }
+        else
+            // Like a code without the three keys, one whose fields don't parse is ignored.
+            return;
 
         // The busy check comes after parsing, so scanned values are filled in even while a request
         // is running.
@@ -149,7 +155,7 @@ public partial class FaturaViewModel : ObservableObject
         if (IsLoading)
             return;
 
-        if (Montante == 0)
+        if (Montante <= 0)
         {
             IsErrorVisible = true;
             ErrorMessage = "O montante deve ser superior a zero.";
@@ -183,7 +189,7 @@ public partial class FaturaViewModel : ObservableObject
         if (IsLoading)
             return;
 
-        if (Montante == 0)
+        if (Montante <= 0)
         {
             IsErrorVisible = true;
             ErrorMessage = "O montante deve ser superior a zero.";

@@ -47,7 +47,7 @@ public partial class ReadQrCode : ContentPage
             BarcodeReaderView.IsDetecting = false;
 
             // Pagina is the target route; it must accept the "code" and "tipo" query keys.
-            await Shell.Current.GoToAsync($"{Pagina}?code={result.Value}&tipo={Tipo}");
+            await Shell.Current.GoToAsync($"{Pagina}?code={Uri.EscapeDataString(result.Value)}&tipo={Tipo}");
         });
     }
 
@@ -60,6 +60,9 @@ public partial class ReadQrCode : ContentPage
     protected override async void OnAppearing()
     {
         base.OnAppearing();
+        // Back from the target page, the scanner reads again.
+        isScanning = true;
+        BarcodeReaderView.IsDetecting = true;
         // Upright only while this page is open; OnDisappearing sets it back to Unspecified.
 #if ANDROID
         var activity = Platform.CurrentActivity;
