@@ -181,10 +181,26 @@ public class AccountSecurityTests
 
         await phone.WaitForPageAsync<LoginPage>(TimeSpan.FromSeconds(5));
         Assert.Null(await phone.SecureStorage.GetAsync("access_token"));
+        // The apps of earlier tests in this process also added handlers to the one SessionManager,
+        // so the LoginPages that an end pushes are counted here and compared below.
+        int pushed = await LoginPagesAfterEnd(phone);
 
         await Login(phone, "maria@miterex.test", "Maria#12345");
         await phone.TypeCode("maria@miterex.test");
         await phone.WaitForPageAsync<MainPage>();
+
+        // The second login replaced its handler, so the second end pushes no more than the first.
+        await phone.WaitUntilAsync(() => Session.IsSessionActive, what: "session tracked again");
+        Session.SessionDuration = TimeSpan.FromSeconds(1);
+        phone.UserInteraction();
+        await phone.WaitForPageAsync<LoginPage>(TimeSpan.FromSeconds(5));
+        Assert.InRange(await LoginPagesAfterEnd(phone), 1, pushed);
         Assert.Empty(phone.Errors);
+    }
+
+    private static async Task<int> LoginPagesAfterEnd(Phone phone)
+    {
+        await Task.Delay(1000);
+        return await phone.RunAsync(() => phone.Shell!.Navigation.NavigationStack.OfType<LoginPage>().Count());
     }
 }

@@ -12,6 +12,10 @@ namespace Miterex.ViewModels
     {
         readonly IAuthService authService;
 
+        // The expiry handler this view model added at its last login; SessionManager keeps its
+        // handlers, so a new login replaces it instead of adding another.
+        EventHandler? sessionExpiredHandler;
+
         [ObservableProperty]
         private string box1;
 
@@ -132,11 +136,14 @@ namespace Miterex.ViewModels
                 };
 
                 // On expiry the user is signed out first, then sent back to LoginPage.
-                SessionManager.Instance.SessionExpired += async (s, e) =>
+                if (sessionExpiredHandler != null)
+                    SessionManager.Instance.SessionExpired -= sessionExpiredHandler;
+                sessionExpiredHandler = async (s, e) =>
                 {
                     await authService.SignOutAsync();
                     await Shell.Current.GoToAsync("LoginPage");
                 };
+                SessionManager.Instance.SessionExpired += sessionExpiredHandler;
 
                 await SessionManager.Instance.StartTrackSessionAsync();
             }
