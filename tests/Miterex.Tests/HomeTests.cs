@@ -20,6 +20,12 @@ public class HomeTests
         await phone.RunAsync(() => Drive.Find<RefreshView>(phone, _ => true, "refresh").Command.Execute(null));
         await phone.WaitUntilAsync(() => vm.Montante == "12,50 ECV" && vm.Transations.Count == 1 && !vm.ShowEmptyState, what: "refreshed");
 
+        // A refresh the server refuses (the session's tokens are gone) leaves what is shown.
+        phone.SecureStorage.Remove("access_token");
+        phone.SecureStorage.Remove("refresh_token");
+        await phone.RunAsync(() => vm.RefreshCommand.ExecuteAsync(null));
+        Assert.Equal(("12,50 ECV", 1), (vm.Montante, vm.Transations.Count));
+
         var eye = await phone.RunAsync(() => Drive.Find<ImageButton>(phone, b => b.Command == vm.ToggleMontanteCommand, "eye"));
         await phone.RunAsync(() => eye.Command.Execute(null));
         Assert.Contains("***********", await phone.Read());

@@ -141,6 +141,10 @@ public partial class HomeViewModel : ObservableObject
 
             var resultado = await _conta.GetContaInfoAsync();
 
+            // On failure the previous balance and list stay on screen, as in InitializeAsync.
+            if (!resultado.Success)
+                return;
+
             Montante = (resultado.Balance);
 
             Transations.Clear();
