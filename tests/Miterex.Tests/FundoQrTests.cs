@@ -43,5 +43,15 @@ public class FundoQrTests
         var image = await phone.RunAsync(() => page.FindByName<Image>("QrImage").Source as StreamImageSource);
         using var png = await image!.Stream(CancellationToken.None);
         Assert.Equal("ana@miterex.test:1000000101", new QrCodeService().ReadQr(png));
+
+        // Without a stored account list the code carries no number, and the tab still shows it.
+        phone.SecureStorage.Remove("numero_conta_miterex");
+        await phone.GoToAsync("//MainPage");
+        await phone.GoToAsync("//QrCodePage");
+        await phone.WaitUntilAsync(() => page.FindByName<Image>("QrImage").Source != image, what: "new QR image");
+        var bare = await phone.RunAsync(() => page.FindByName<Image>("QrImage").Source as StreamImageSource);
+        using var barePng = await bare!.Stream(CancellationToken.None);
+        Assert.Equal("ana@miterex.test:", new QrCodeService().ReadQr(barePng));
+        Assert.Empty(phone.Errors);
     }
 }

@@ -35,7 +35,7 @@ public partial class QrCodePage : ContentPage
             activity.RequestedOrientation = ScreenOrientation.Portrait;
 #endif
         string emailutilizador = await SecureStorage.Default.GetAsync("endereco_email") ?? string.Empty;
-        string jsonger = await SecureStorage.Default.GetAsync("numero_conta_miterex") ?? string.Empty;
+        string jsonger = await SecureStorage.Default.GetAsync("numero_conta_miterex") ?? "[]";
         string stringfoto = await SecureStorage.Default.GetAsync("user_photo")??string.Empty;
         FotoUtilizador.Source = ImageSource.FromUri(new Uri("https://app.example/imagens/foto/" + stringfoto));
         string strNome = await SecureStorage.Default.GetAsync("nome_utilizador")?? string.Empty;
