@@ -73,7 +73,7 @@ namespace Miterex.Services
             try
             {
                 // The ids are sent as query parameters i and s.
-                var response = await _httpClient.GetAsync($"{endPoint}?i={paymentId}&s={sessionId}");
+                var response = await _httpClient.GetAsync($"{endPoint}?i={Uri.EscapeDataString(paymentId)}&s={Uri.EscapeDataString(sessionId)}");
 
                 if (!response.IsSuccessStatusCode)
                 {

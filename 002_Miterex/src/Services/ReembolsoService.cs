@@ -24,7 +24,7 @@ namespace Miterex.Services
             try
             {
 
-            var response = await _httpClient.GetAsync(endPoint + "?c=" + qrCode);
+            var response = await _httpClient.GetAsync(endPoint + "?c=" + Uri.EscapeDataString(qrCode));
 
             if (!response.IsSuccessStatusCode)
             {

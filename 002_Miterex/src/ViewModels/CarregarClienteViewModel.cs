@@ -101,9 +101,12 @@ public partial class CarregarClienteViewModel : ObservableObject
 
         IsLoading = true;
 
-        // Each scan clears amount and description, so they must be entered after the code is read.
+        // Each scan clears amount and description, so they must be entered after the code is read,
+        // and the earlier client's name and photo.
         Descricao = string.Empty;
         Montante = 0;
+        Nome = string.Empty;
+        Foto = string.Empty;
 
         var service = await reembolsoService.VerificarExistenciaUtilizadorAsync(QrCode);
 

@@ -40,7 +40,7 @@ public partial class FundoViewModel : ObservableObject
             var base64Url_Hash = System.Net.WebUtility.UrlEncode(resposta.Hash);
             // The reference and hash reach the web page as route query values named referencia and
             // hash.
-            await Shell.Current.GoToAsync($"{nameof(WebViewPage)}?referencia={resposta.Referencia}&hash={resposta.Hash}");
+            await Shell.Current.GoToAsync($"{nameof(WebViewPage)}?referencia={resposta.Referencia}&hash={base64Url_Hash}");
         }
         else
         {

@@ -99,7 +99,7 @@ namespace Miterex.ViewModels
             {
                 IsLoadingMore = true;
 
-                // Advanced before the request. A refresh resets it to 1.
+                // Advanced before the request and set back if it fails. A refresh resets it to 1.
                 _pageNumber++;
 
                 var response = await contaService.GetTransationsAsync(_pageNumber, PageSize);
@@ -113,6 +113,7 @@ namespace Miterex.ViewModels
             }
             catch (Exception)
             {
+                _pageNumber--;
                 throw;
             }
             finally

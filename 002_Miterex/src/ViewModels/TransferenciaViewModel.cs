@@ -171,8 +171,10 @@ namespace Miterex.ViewModels
             var dados = await reembolso.VerificarExistenciaUtilizadorAsync(QrCode);
             Descricao = string.Empty;
             // Reset on every lookup, whether or not the user exists, so each scan starts from an
-            // empty description and a zero amount.
+            // empty description, a zero amount and no earlier recipient.
             Montante = 0;
+            Nome = string.Empty;
+            Foto = string.Empty;
 
             if (dados.Existe)
             {
