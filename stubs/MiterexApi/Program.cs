@@ -1,4 +1,4 @@
-// Stand-in for the Miterex server, written from the app's callers (002_Miterex/src/Services and
+// Stand-in for the Miterex server, written from the app's callers (src/Miterex/Services and
 // ViewModels) and ../shared/api.md. Serves every call the app makes, plus the photo upload, on
 // 127.0.0.1 with state in memory (seeded from seed.json). Not the real server's code.
 //

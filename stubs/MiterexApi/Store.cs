@@ -1,4 +1,4 @@
-// Stand-in for the Miterex server, written from the app's callers (002_Miterex/src/Services and
+// Stand-in for the Miterex server, written from the app's callers (src/Miterex/Services and
 // ViewModels). This file holds the in-memory state, the seed loader, the mail folder and the
 // money moves; Program.cs maps the HTTP calls onto it. Nothing here is the real server's code.
 using System.Globalization;
