@@ -185,9 +185,9 @@ public class ContaService : IConta
                 return null;
             }
 
-            var respostaStatus = await response.Content.ReadFromJsonAsync<UserAdicionalInfo>();
+            var userInfo = await response.Content.ReadFromJsonAsync<UserAdicionalInfo>();
 
-            return respostaStatus;
+            return userInfo;
 
         }
         catch (Exception ex)

@@ -108,14 +108,14 @@ public partial class CarregarClienteViewModel : ObservableObject
         Nome = string.Empty;
         Foto = string.Empty;
 
-        var service = await reembolsoService.VerificarExistenciaUtilizadorAsync(QrCode);
+        var dados = await reembolsoService.VerificarExistenciaUtilizadorAsync(QrCode);
 
         IsLoading = false;
 
-        if (service.Existe)
+        if (dados.Existe)
         {
-            Nome = service.Nome;
-            Foto = service.Foto;
+            Nome = dados.Nome;
+            Foto = dados.Foto;
         }
         else
         {
@@ -148,10 +148,10 @@ public partial class CarregarClienteViewModel : ObservableObject
         IsLoading = true;
         // Hides any earlier message while the request is in flight.
         IsErrorVisible = false;
-        var service = await carregarClienteService.CarregarClienteWithEmailAsync(Email, Montante, Descricao, CodigoSeguranca);
+        var resposta = await carregarClienteService.CarregarClienteWithEmailAsync(Email, Montante, Descricao, CodigoSeguranca);
         IsLoading = false;
 
-        if (service.Success)
+        if (resposta.Success)
         {
             // Replaces the window's root page, dropping the navigation stack and this screen's
             // state.
@@ -160,7 +160,7 @@ public partial class CarregarClienteViewModel : ObservableObject
         else
         {
             IsErrorVisible = true;
-            ErrorMessage = service.Message;
+            ErrorMessage = resposta.Message;
         }
     }
 
@@ -186,17 +186,17 @@ public partial class CarregarClienteViewModel : ObservableObject
 
         IsLoading = true;
         IsErrorVisible = false;
-        var service = await carregarClienteService.CarregarWithQrCodeAsync(QrCode, Montante, Descricao, CodigoSeguranca);
+        var resposta = await carregarClienteService.CarregarWithQrCodeAsync(QrCode, Montante, Descricao, CodigoSeguranca);
         IsLoading = false;
 
-        if (service.Success)
+        if (resposta.Success)
         {
             Application.Current?.Windows[0].Page = new AppShell();
         }
         else
         {
             IsErrorVisible = true;
-            ErrorMessage = service.Message;
+            ErrorMessage = resposta.Message;
         }
     }
 

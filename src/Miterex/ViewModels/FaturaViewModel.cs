@@ -8,7 +8,7 @@ namespace Miterex.ViewModels;
 
 public partial class FaturaViewModel : ObservableObject
 {
-    private readonly IFaturaService aws;
+    private readonly IFaturaService faturaService;
 
     [ObservableProperty] int id;
 
@@ -33,7 +33,7 @@ public partial class FaturaViewModel : ObservableObject
     /// </summary>
     public FaturaViewModel(IFaturaService _fatura)
     {
-        aws = _fatura;
+        faturaService = _fatura;
         referencia = string.Empty;
         descricao = string.Empty;
         nome = string.Empty;
@@ -54,7 +54,7 @@ public partial class FaturaViewModel : ObservableObject
 
         IsLoading = true;
 
-        var entidades = await aws.GetComerciantesAsync();
+        var entidades = await faturaService.GetComerciantesAsync();
 
         IsLoading = false;
 
@@ -128,7 +128,7 @@ public partial class FaturaViewModel : ObservableObject
         IsLoading = true;
         IsErrorVisible = false;
 
-        var resposta = await aws.ValidarAsync(entidade, referencia, montante, descricao);
+        var resposta = await faturaService.ValidarAsync(entidade, referencia, montante, descricao);
 
         IsLoading = false;
 
@@ -165,7 +165,7 @@ public partial class FaturaViewModel : ObservableObject
         IsLoading = true;
         IsErrorVisible = false;
 
-        var resposta = await aws.ValidarAsync(entidade, referencia, montante, descricao);        
+        var resposta = await faturaService.ValidarAsync(entidade, referencia, montante, descricao);        
 
         IsLoading = false;
 
@@ -200,7 +200,7 @@ public partial class FaturaViewModel : ObservableObject
         IsErrorVisible = false;
 
         // Sends the Id from the last successful validation, or 0 if none has succeeded.
-        var resposta = await aws.PagarAsync(id, entidade, referencia, montante, descricao);
+        var resposta = await faturaService.PagarAsync(id, entidade, referencia, montante, descricao);
 
         IsLoading = false;
 

@@ -37,10 +37,10 @@ public partial class FundoViewModel : ObservableObject
         var resposta = await _fundoService.AdicionarFundoAsync(Montante);
         if (resposta.Success)
         {
-            var base64Url_Hash = System.Net.WebUtility.UrlEncode(resposta.Hash);
+            var hashCodificado = System.Net.WebUtility.UrlEncode(resposta.Hash);
             // The reference and hash reach the web page as route query values named referencia and
             // hash.
-            await Shell.Current.GoToAsync($"{nameof(WebViewPage)}?referencia={resposta.Referencia}&hash={base64Url_Hash}");
+            await Shell.Current.GoToAsync($"{nameof(WebViewPage)}?referencia={resposta.Referencia}&hash={hashCodificado}");
         }
         else
         {

@@ -42,21 +42,21 @@ public partial class HomeViewModel : ObservableObject
     /// </summary>
     [ObservableProperty]
     [NotifyPropertyChangedFor(nameof(EyeGlyph))]
-    private bool isMontanteHidden = true;
+    private bool isMontanteVisible = true;
 
-    public string EyeGlyph => IsMontanteHidden ? Visibility : VisibilityOff;
+    public string EyeGlyph => IsMontanteVisible ? Visibility : VisibilityOff;
 
     [ObservableProperty]
     [NotifyPropertyChangedFor(nameof(EyeGlyph))]
-    private bool isMontanteVisible;
+    private bool isMontanteHidden;
 
     [RelayCommand]
     private void ToggleMontante()
     {
-        // Hidden takes the old Visible value before Visible flips, so the two stay opposite: from
-        // the start state, one tap gives hidden false and visible true.
-        IsMontanteHidden = IsMontanteVisible;
-        IsMontanteVisible = !IsMontanteVisible;
+        // Visible takes the old Hidden value before Hidden flips, so the two stay opposite: from
+        // the start state, one tap gives visible false and hidden true.
+        IsMontanteVisible = IsMontanteHidden;
+        IsMontanteHidden = !IsMontanteHidden;
     }
 
     private void UpdateEmptyState()

@@ -16,18 +16,18 @@ public partial class PaymentDetailPage : ContentPage{
 
         if(!string.IsNullOrEmpty(Code) && Code.Contains("V0:") && Code.Contains("V1:"))
         {
-            string[] listStr1 = Code.Split(';');
-            if (listStr1.Length == 2) 
+            string[] partes = Code.Split(';');
+            if (partes.Length == 2) 
             {
                 // Parts are read by position, not by their labels; a value containing ':' fails
                 // the length check and is ignored.
-                string[] listStr2 = listStr1[0].Split(':');
-                string[] listStr3 = listStr1[1].Split(':');
+                string[] paymentIdParte = partes[0].Split(':');
+                string[] sessionIdParte = partes[1].Split(':');
 
-                if (listStr2.Length == 2 && listStr3.Length == 2)
+                if (paymentIdParte.Length == 2 && sessionIdParte.Length == 2)
                 {
-                    (BindingContext as PaymentViewModel).PaymentId = listStr2[1];
-                   (BindingContext as PaymentViewModel).SessionId = listStr3[1];
+                    (BindingContext as PaymentViewModel).PaymentId = paymentIdParte[1];
+                   (BindingContext as PaymentViewModel).SessionId = sessionIdParte[1];
                 }
             }
         }

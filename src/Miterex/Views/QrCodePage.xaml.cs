@@ -35,17 +35,17 @@ public partial class QrCodePage : ContentPage
             activity.RequestedOrientation = ScreenOrientation.Portrait;
 #endif
         string emailutilizador = await SecureStorage.Default.GetAsync("endereco_email") ?? string.Empty;
-        string jsonger = await SecureStorage.Default.GetAsync("numero_conta_miterex") ?? "[]";
+        string contasJson = await SecureStorage.Default.GetAsync("numero_conta_miterex") ?? "[]";
         string stringfoto = await SecureStorage.Default.GetAsync("user_photo")??string.Empty;
         FotoUtilizador.Source = ImageSource.FromUri(new Uri("https://app.example/imagens/foto/" + stringfoto));
         string strNome = await SecureStorage.Default.GetAsync("nome_utilizador")?? string.Empty;
         LabelNome.Text = strNome;
-        List<ContaInfo> contaInfos = JsonSerializer.Deserialize<List<ContaInfo>>(jsonger);
+        List<ContaInfo> contaInfos = JsonSerializer.Deserialize<List<ContaInfo>>(contasJson);
         // The QR payload uses the account whose Id is 1. If there is no such account, the number
         // part is empty and the payload ends in a bare colon.
-        string numeroContaInfos = contaInfos.Where(x => x.Id == 1).FirstOrDefault()?.Numero ?? string.Empty;
+        string numeroConta = contaInfos.Where(x => x.Id == 1).FirstOrDefault()?.Numero ?? string.Empty;
 
-        QrImage.Source = GenerateQrCode(emailutilizador + ":" + numeroContaInfos);
+        QrImage.Source = GenerateQrCode(emailutilizador + ":" + numeroConta);
     }
     protected override void OnDisappearing()
     {
