@@ -83,8 +83,8 @@ public class CarregarClienteService : ICarregarCliente
                 Descricao = descricao,
                 QrCode = qrCode,
                 Montante = montante,
-                MetodoUsado = 1, // Qrcode
-                TipoTransaction = 8,
+                MetodoUsado = (int)Shared.MetodoUsado.Miterex,
+                TipoTransaction = (int)Shared.TransactionType.Carregamento,
                 Totp = totp
 
             };

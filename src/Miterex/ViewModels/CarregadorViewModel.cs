@@ -38,7 +38,7 @@ public partial class CarregadorViewModel : ObservableObject
         // A missing key counts as account type 1; only type 4 loads agents.
         int tipoConta = int.Parse(await SecureStorage.Default.GetAsync("conta_activa") ?? "1");
 
-        if (tipoConta != 4)
+        if (tipoConta != (int)Shared.TipoConta.CarregadorMaster)
         {
             // Clear the flag here too, or later loads would always be skipped.
             IsLoading = false;

@@ -89,7 +89,7 @@ namespace Miterex.ViewModels
             IsLoading = true;
             IsErrorVisible = false;
 
-            RespostaStatus status = await reembolsoService.ReembolsarAsync(CodeQr!, Montante, Descricao, 7, 1);
+            RespostaStatus status = await reembolsoService.ReembolsarAsync(CodeQr!, Montante, Descricao, (int)Shared.TransactionType.Reembolso, (int)Shared.MetodoUsado.Miterex);
 
             IsLoading = false;
 

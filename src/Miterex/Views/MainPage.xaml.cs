@@ -22,11 +22,11 @@ public partial class MainPage : ContentPage
         ButtonCarregamentoCarregadores.IsVisible = false;
         // A missing key falls back to account type 1.
         int tipoConta = int.Parse(await SecureStorage.Default.GetAsync("conta_activa") ?? "1");
-        if (tipoConta == 3)   
+        if (tipoConta == (int)Shared.TipoConta.Carregador)
             GridCarregador.IsVisible = true;
-        else if (tipoConta == 1)
+        else if (tipoConta == (int)Shared.TipoConta.Corrente)
             GridContaCorrente.IsVisible = true;
-        else if (tipoConta == 4)
+        else if (tipoConta == (int)Shared.TipoConta.CarregadorMaster)
             ButtonCarregamentoCarregadores.IsVisible = true;
 
         // Panels update on every visit, but data loads only when the active account changed.
@@ -64,6 +64,6 @@ public partial class MainPage : ContentPage
 
     private async void ButtonReembolso_Clicked(object sender, EventArgs e)
     {
-        await Shell.Current.GoToAsync($"{nameof(ReadQrCode)}?tipo={7}&pagina=ReembolsoPage");
+        await Shell.Current.GoToAsync($"{nameof(ReadQrCode)}?tipo={(int)Shared.TransactionType.Reembolso}&pagina=ReembolsoPage");
     }
 }
