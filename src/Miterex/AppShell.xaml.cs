@@ -13,7 +13,7 @@ public partial class AppShell : Shell
     {
         InitializeComponent();
 
-        base.Navigating += OnShellNavigating;
+        Navigating += OnShellNavigating;
 
         // Registar rotas para navegação programática
         Routing.RegisterRoute(nameof(MainPage), typeof(MainPage));

@@ -344,12 +344,6 @@ public class AuthService : IAuthService
 
         try
         {
-            TotpDtos.RequestTotpDto requestTotpDto = new()
-            {
-                Code = code,
-                Id = id
-            };
-
             var requestDto = new
             {
                 Code = code,

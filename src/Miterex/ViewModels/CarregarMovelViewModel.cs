@@ -16,7 +16,7 @@ namespace Miterex.ViewModels
             NumeroTelefone = string.Empty;
             ErrorMessage = string.Empty;
             Pacote = string.Empty;
-            Items = new System.Collections.ObjectModel.ObservableCollection<Models.ChoiceItem>();
+            Items = new ObservableCollection<Models.ChoiceItem>();
         }
 
         public  ObservableCollection<Models.ChoiceItem> Items { get; }

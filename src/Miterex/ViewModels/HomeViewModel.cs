@@ -145,7 +145,7 @@ public partial class HomeViewModel : ObservableObject
             if (!resultado.Success)
                 return;
 
-            Montante = (resultado.Balance);
+            Montante = resultado.Balance;
 
             Transations.Clear();
 

@@ -59,7 +59,6 @@ namespace Miterex.ViewModels
         [RelayCommand]
         public async Task ValidateEmailAddressAsync()
         {
-            string email = Email;
             if (string.IsNullOrEmpty(Email))
             {
                 return;
@@ -72,7 +71,7 @@ namespace Miterex.ViewModels
             }
 
             // The result only sets a hint text; it never blocks a transfer.
-            var existe = await carregarCliente.VerificarEmailAddress(email);
+            var existe = await carregarCliente.VerificarEmailAddress(Email);
 
             HelperTextEmail = string.Empty;
 

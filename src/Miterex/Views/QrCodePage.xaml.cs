@@ -38,8 +38,7 @@ public partial class QrCodePage : ContentPage
         string contasJson = await SecureStorage.Default.GetAsync("numero_conta_miterex") ?? "[]";
         string stringfoto = await SecureStorage.Default.GetAsync("user_photo")??string.Empty;
         FotoUtilizador.Source = ImageSource.FromUri(new Uri("https://app.example/imagens/foto/" + stringfoto));
-        string strNome = await SecureStorage.Default.GetAsync("nome_utilizador")?? string.Empty;
-        LabelNome.Text = strNome;
+        LabelNome.Text = await SecureStorage.Default.GetAsync("nome_utilizador")?? string.Empty;
         List<ContaInfo> contaInfos = JsonSerializer.Deserialize<List<ContaInfo>>(contasJson);
         // The QR payload uses the account whose Id is 1. If there is no such account, the number
         // part is empty and the payload ends in a bare colon.

@@ -23,7 +23,7 @@ public partial class TransferirWithEmailAddress : ContentPage
         base.OnAppearing();
 
         // Focus is queued after a short delay so it runs once the page has appeared.
-        base.Dispatcher.Dispatch(async () => {
+        Dispatcher.Dispatch(async () => {
             await Task.Delay(50);
             EmailInput.Focus();
         });
