@@ -7,7 +7,7 @@ using MiterexHost;
 namespace Miterex.Tests;
 
 /// <summary>
-/// Issue 6, jobs 6-8: a carregador tops up a client (by e-mail or QR) and pays one out
+/// A carregador tops up a client (by e-mail or QR) and pays one out
 /// (Levantamento); a master loads his carregadores. Balances are checked on both sides.
 /// </summary>
 public class CarregadorTests

@@ -3,7 +3,7 @@ using Miterex.Views;
 
 namespace Miterex.Tests;
 
-/// <summary>Issue 6, jobs 9-10: the Fundo tab reserves a deposit for the payment page; the Código QR tab shows the user's QR.</summary>
+/// <summary>The Fundo tab reserves a deposit for the payment page; the Código QR tab shows the user's QR.</summary>
 public class FundoQrTests
 {
     [Fact]
